@@ -510,6 +510,7 @@ public class ActionController : MonoBehaviour
         if (recordingPathData)
         {
             recordingPathData = false;
+            RecordActionData();
         }
         if (partPlaying)
         {

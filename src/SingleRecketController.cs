@@ -121,6 +121,7 @@ public class SingleRecketController : MonoBehaviour
             Messenger.RemoveListener<bool>("SingleSetShowKeyPoints", SingleSetShowKeyPoints);
 
             Messenger.RemoveListener<int>("SingleShowHeightestPointAngel", ShowHeightestPointAngel);
+            Messenger.RemoveListener<int>("ShowHitPoint", ShowHitPoint);
             Messenger.RemoveListener<bool>("ShowHideHitPoint", ShowHideHitPointTip); 
         }
         catch
@@ -293,6 +294,10 @@ public class SingleRecketController : MonoBehaviour
             GetRotationByIndex(lerp_value);
             getPositionByIndex(lerp_value);
             getSpeedAngleInfo(lerp_value);
+            if (ShowKeyPoints)
+            {
+                CreatekeyPoints();
+            }
         }
 
         if (add_index)

@@ -430,7 +430,7 @@ public class SingleRecketControllerNew : MonoBehaviour
     {
         // This toggles between normal speed and one fifth of normal speed, for example 0.7 and
         // 0.14.
-        if (animSpeed != animOrginSpeed) animSpeed = animOrginSpeed * 0.2f;
+        if (animSpeed == animOrginSpeed) animSpeed = animOrginSpeed * 0.2f;
         else animSpeed = animOrginSpeed;
     }
     /// <summary>
