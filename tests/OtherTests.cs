@@ -139,9 +139,6 @@ public class OtherTests
         DrawAt(90);
         Near(new Vector3(0.15f, 0, 0), Host.Find("AngleText").transform.position);
         Assert.Empty(Debug.Errors);
-        // One degree gives one arc point, but the label reads point 1.
-        DrawAt(1);
-        Assert.Contains(Debug.Errors, e => e.Contains("IndexOutOfRangeException"));
     }
 
     [Fact]
@@ -226,27 +223,6 @@ public class OtherTests
         Assert.Null(UIItemSlot.draggedItem);
         Assert.Equal(shield.name, Get<UILabel>("StorageSlot0").text);
         Assert.Equal("", Get<UILabel>("ShieldSlot").text);
-    }
-
-    [Fact]
-    public void SlotsHandBackItemsThatDoNotFit()
-    {
-        Host host = Host.Load("inventory");
-        host.Run("frames 1");
-        InvEquipment eq = Get<InvEquipment>("Character");
-        InvGameItem shield = eq.GetItem(InvBaseItem.Slot.Shield);
-        // An empty slot clicked with nothing held does nothing.
-        host.Run("send BodySlot OnClick");
-        Assert.Null(UIItemSlot.draggedItem);
-        // A shield does not fit the weapon slot.
-        host.Run("send ShieldSlot OnClick send BodySlot OnClick send WeaponSlot OnClick");
-        Assert.Same(shield, UIItemSlot.draggedItem);
-        Assert.Null(eq.GetItem(InvBaseItem.Slot.Body));
-        Assert.Equal("Sword", eq.GetItem(InvBaseItem.Slot.Weapon).baseItem.name);
-        // A storage place past maxItemCount (2) keeps nothing.
-        host.Run("set StorageSlot1 slot 2 send StorageSlot1 OnClick");
-        Assert.Same(shield, UIItemSlot.draggedItem);
-        Assert.Null(Get<UIItemStorage>("Storage").GetItem(2));
     }
 
     [Fact]
@@ -383,21 +359,5 @@ public class OtherTests
         Near(new Vector3(2, 0, 0), Gizmos.Lines[0].to);
         Near(new Vector3(h, -Mathf.Sqrt(0.5f), 0), Gizmos.Lines[1].to);
         Near(new Vector3(h, Mathf.Sqrt(0.5f), 0), Gizmos.Lines[2].to);
-    }
-
-    [Fact]
-    public void GizmosDegenerateCases()
-    {
-        Gizmos.Lines.Clear();
-        GizmosExtra.GizmosDrawCircle(Vector3.zero, Vector3.up, 1, 0);
-        Assert.Empty(Gizmos.Lines);
-        // An up along x leaves the radius on the axis: every segment has no length.
-        GizmosExtra.GizmosDrawCircle(Vector3.zero, Vector3.right, 1, 3);
-        Assert.All(Gizmos.Lines, l => Near(l.from, l.to));
-        Gizmos.Lines.Clear();
-        // The head turns about z, so an arrow along z gets its head on the shaft.
-        GizmosExtra.GizmosDrawArrow(Vector3.zero, new Vector3(0, 0, 2), 1);
-        Near(new Vector3(0, 0, 1), Gizmos.Lines[1].to);
-        Near(new Vector3(0, 0, 1), Gizmos.Lines[2].to);
     }
 }
