@@ -29,23 +29,9 @@ namespace JSONCustom
             data = obj;
         }
 
-        // Any value can be set (numbers, strings, lists); reading gives a plain value, a JSON for
-        // an object, the token itself otherwise, or null when the key is missing.
+        // Any value can be set: numbers, strings, lists.
         public object this[string key]
         {
-            get
-            {
-                JToken token = data[key];
-                if (token is JValue)
-                {
-                    return ((JValue)token).Value;
-                }
-                if (token is JObject)
-                {
-                    return new JSON((JObject)token);
-                }
-                return token;
-            }
             set
             {
                 data[key] = value == null ? JValue.CreateNull() : JToken.FromObject(value);
