@@ -1,6 +1,5 @@
 // The host's commands: frames, send, set, broadcast, key, mouse and show (see README).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -19,7 +18,6 @@ namespace Example
 
         /// <summary>Comes alive at the first <c>frames</c> (the racket views open after the app's data).</summary>
         public GameObject Pending;
-        public TextWriter Output = Console.Out;
 
         /// <summary>Builds the scene anew, as Unity loads it, with Application.dataPath at src/.</summary>
         public static Host Load(string scene)
@@ -112,7 +110,7 @@ namespace Example
                     Input.SetMouse(new Vector3(Number(w[1]), Number(w[2]), 0), w[3] == "down");
                     break;
                 case "show":
-                    Output.WriteLine(Show(w[1]));
+                    Console.WriteLine(Show(w[1]));
                     break;
                 default:
                     throw new ArgumentException("unknown command: " + w[0]);
@@ -162,11 +160,7 @@ namespace Example
                 {
                     values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
                 }
-                object result = m.Invoke(component, values);
-                if (result is IEnumerator routine && component is MonoBehaviour behaviour)
-                {
-                    behaviour.StartCoroutine(routine);
-                }
+                m.Invoke(component, values);
                 called = true;
             }
             if (!called) throw new ArgumentException(objectName + " has no method " + method);
