@@ -46,7 +46,12 @@ namespace Example
         /// <summary>Runs one line of commands; each command starts with its verb.</summary>
         public void Run(string line)
         {
-            List<string> words = Split(line);
+            Run(Split(line));
+        }
+
+        /// <summary>Runs commands given as words, each word whole (as on the command line).</summary>
+        public void Run(List<string> words)
+        {
             int start = 0;
             for (int i = 1; i <= words.Count; i++)
             {
@@ -160,7 +165,15 @@ namespace Example
                 {
                     values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
                 }
-                m.Invoke(component, values);
+                try
+                {
+                    m.Invoke(component, values);
+                }
+                catch (TargetInvocationException e)
+                {
+                    // As Unity does: a script's exception is logged and the scene goes on.
+                    Debug.LogError(e.InnerException.ToString());
+                }
                 called = true;
             }
             if (!called) throw new ArgumentException(objectName + " has no method " + method);
@@ -210,7 +223,14 @@ namespace Example
             {
                 values[i] = Convert(args[i], types[i]);
             }
-            Messenger.BroadcastDynamic(eventName, values);
+            try
+            {
+                Messenger.BroadcastDynamic(eventName, values);
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e.ToString());
+            }
         }
 
         /// <summary>Turns typed text into a value of the parameter's type.</summary>
@@ -258,6 +278,10 @@ namespace Example
                 {
                     text.Append(" from=").Append(Format(line.GetPosition(0))).Append(" to=").Append(Format(line.GetPosition(1)));
                 }
+                if (component is Animator animator)
+                {
+                    text.Append(" bools=[").Append(string.Join(", ", (List<string>)typeof(Animator).GetField("setBools", AnyMember).GetValue(animator))).Append(']');
+                }
                 Type type = component.GetType();
                 foreach (MemberInfo member in type.GetFields().Cast<MemberInfo>().Concat(type.GetProperties().Where(p => p.GetIndexParameters().Length == 0)))
                 {
@@ -290,6 +314,7 @@ namespace Example
                 case Vector2 v: return "(" + Format(v.x) + ", " + Format(v.y) + ")";
                 case Color c: return "rgba(" + Format(c.r) + ", " + Format(c.g) + ", " + Format(c.b) + ", " + Format(c.a) + ")";
                 case Material m: return "material(" + (m.mainTexture != null ? m.mainTexture.name : "no texture") + ", " + Format(m.color) + ", offset " + Format(m.mainTextureOffset) + ")";
+                case IDictionary<int, Color> entries: return "{" + string.Join(", ", entries.Select(e => e.Key + ": " + Format(e.Value))) + "}";
                 case List<Vector3> points: return points.Count + " points" + (points.Count > 0 ? ", last " + Format(points[points.Count - 1]) : "");
                 case Object o: return o == null ? null : o.name;
                 case bool _:

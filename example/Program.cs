@@ -1,6 +1,7 @@
 // The example: builds one scene as Unity would load it, then runs the commands given
 // (or those read from standard input) the way Unity, NGUI or the phone app would send them.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace Example
@@ -17,7 +18,7 @@ namespace Example
             Host host = Host.Load(args[0]);
             if (args.Length > 1)
             {
-                host.Run(string.Join(" ", args, 1, args.Length - 1));
+                host.Run(new List<string>(args).GetRange(1, args.Length - 1));
             }
             else
             {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Example;
 using MeltaRa.Effects.Trails;
 using MeltaRa.Utillities;
@@ -111,8 +110,8 @@ public class OtherTests
         Assert.Equal(45, draw.angle);
         Assert.Equal(80, draw.speed);
         host.Run("set InputAngle value abc");
-        Exception e = Assert.Throws<TargetInvocationException>(() => host.Run("send DrawBaseball OnSubmit"));
-        Assert.IsType<FormatException>(e.InnerException);
+        host.Run("send DrawBaseball OnSubmit");
+        Assert.StartsWith("System.FormatException", Assert.Single(Debug.Errors));
         host.Run("send DrawBaseball DrawOnClick frames 1 send DrawBaseball DrawOnClick frames 1");
         Assert.Equal(1, Count("Parent(Clone)"));
         Assert.Equal(225, Host.Find("Parent(Clone)").transform.eulerAngles.z, 3);
