@@ -186,12 +186,12 @@ public class ActionController : MonoBehaviour
         Debug.Log(_type +"  "+ _offset+" _data:" + _data);
         JSON json = new JSONCustom.JSON(_data);
 
-        // Entry n holds the value for (n+1)%; an index past the list returns 1.
+        // Entry n holds the value for (n+1)%, so 0% is the start; an index past the list returns 1.
         List<float> path_progress = json.ToList<float>("data");
-        if (path_progress.Count > _progress)
+        if (path_progress.Count >= _progress)
         {
 
-            return path_progress[_progress];
+            return _progress == 0 ? 0 : path_progress[_progress - 1];
         }
         else
         {

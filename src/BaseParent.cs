@@ -40,7 +40,7 @@ public class BaseParent : MonoBehaviour {
             (new Vector3(startPoint.position.x, endPoint.position.y, startPoint.position.z) - endPoint.position) - endPoint.position;
 
         //创建白色线段的端点数量
-        position = new Vector3[Mathf.Abs((int)manager.angle)];
+        position = new Vector3[Mathf.Max(Mathf.Abs((int)manager.angle), 2)];
 
 
         if (manager.angle > 0)

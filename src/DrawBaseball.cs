@@ -71,10 +71,10 @@ public class DrawBaseball : MonoBehaviour {
         // float.Parse throws on empty text or a lone "-", so those leave the previous value in
         // place.
         if (!string.IsNullOrEmpty(input_angle.value) && input_angle.value != "-")
-            angle = float.Parse(input_angle.value);
+            angle = float.Parse(input_angle.value, System.Globalization.CultureInfo.InvariantCulture);
 
         if (!string.IsNullOrEmpty(input_speed.value) && input_speed.value != "-")
-            speed = float.Parse(input_speed.value);
+            speed = float.Parse(input_speed.value, System.Globalization.CultureInfo.InvariantCulture);
     }
 
 }

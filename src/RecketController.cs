@@ -112,7 +112,7 @@ public class RecketController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Rebuilds the position from scratch as orginPosition plus the sum of Distances[0.._index],
+	/// Rebuilds the position from scratch as orginPosition plus the sum of Distances[0.._index - 1],
 	/// plus _lerp of the next step. It does not depend on earlier playback.
 	/// </summary>
 	private void getPositionByIndex(int _index, float _lerp){
@@ -122,8 +122,9 @@ public class RecketController : MonoBehaviour
 		
 		Vector3 start_distance = Vector3.zero;
 		Vector3 pos = Vector3.zero;
-		// The sum includes _index itself. Example: _index 2 adds steps 0, 1 and 2.
-		for(int i = 0; i <= _index && i < FrameCount; i++){
+		// The sum stops before _index, so the next playAnim adds that step once. Example: _index 2
+		// adds steps 0 and 1.
+		for(int i = 0; i < _index && i < FrameCount; i++){
 			pos += Distances[i];
 		}
 		nowIndex = _index;	//如果当前的帧索引是存在的，则更新帧索引
@@ -209,11 +210,11 @@ public class RecketController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Runs after nowIndex has been incremented. Example: FrameCount 100 and nowIndex 49 give 0.5,
-	/// and lerp_value 0.5 adds 0.005.
+	/// Runs after nowIndex has been incremented, so it counts the frame just played. Example:
+	/// FrameCount 100 and nowIndex 50 give 0.5, and lerp_value 0.5 adds 0.005.
 	/// </summary>
 	private float getNowProgress(float lerp_value){
-		float framePerTime = ((float)nowIndex+1) / (float)FrameCount;
+		float framePerTime = (float)nowIndex / (float)FrameCount;
 		if(lerp_value == 0){
 			return framePerTime;
 		}
@@ -286,6 +287,7 @@ public class RecketController : MonoBehaviour
 			new_distances.Add(move_distance);
 		}
 		//重置Clip数据
+		hasInit = false;
 		FrameCount = new_rotations.Count;
 
 		StartCoroutine(RacketAnimStart(new_rotations, new_distances));

@@ -62,6 +62,9 @@ public class ScrollListSingleItemPage : MonoBehaviour
         {
             if (allTransform[i] != null)
             {
+                // Destroy waits for the end of the frame; taken off the grid now, the old item is
+                // not laid out by this frame's Reposition.
+                allTransform[i].parent = null;
                 GameObject.Destroy(allTransform[i].gameObject);
             }
             else

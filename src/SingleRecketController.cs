@@ -319,9 +319,9 @@ public class SingleRecketController : MonoBehaviour
 
     float getNowProgress(float lerp_value)
     {
-        // Progress counts the sample being shown as already played: with 100 samples, index 0
-        // reports 0.01 and index 99 reports 1.0.
-        float frameTime = ((float)(nowIndex + 1)) / FrameCount;
+        // Progress counts the sample being shown as already played; nowIndex has already moved past
+        // it. With 100 samples, sample 0 reports 0.01 and sample 99 reports 1.0.
+        float frameTime = ((float)nowIndex) / FrameCount;
         if(lerp_value == 0)
         {
             return frameTime;

@@ -178,9 +178,10 @@ public class SingleRecketControllerNew : MonoBehaviour
                 0.5f * Accelerations[i] * aimClipTime * aimClipTime;
             orginSpeed += Accelerations[i] * aimClipTime;
         }
-        nowIndex = _index;
         // The stored position and speed are the values at the whole index, so playback resumes
-        // from here without the fractional part.
+        // with the step after it, without the fractional part. At the last frame its step plays
+        // once more, so playback still reaches the end state.
+        nowIndex = Mathf.Min(_index + 1, FrameCount - 1);
         recketObjNowIndexPos = orginPosition + allMove;
         this.orginSpeed = orginSpeed;
         // The fractional step needs the sample at _index + 1. It is only added when no zero sample
@@ -279,8 +280,9 @@ public class SingleRecketControllerNew : MonoBehaviour
     }
     float getNowProgress(float lerp_value)
     {
-        // Progress counts the frame just played. With 100 frames and index 49, it gives 0.5.
-        float nowProgress = (float)(nowIndex + 1) / (float)FrameCount;
+        // Progress counts the frame just played; nowIndex has already moved past it. With 100
+        // frames, frame 49 gives 0.5.
+        float nowProgress = (float)nowIndex / (float)FrameCount;
         if (lerp_value == 0)
             return nowProgress;
         else
@@ -395,7 +397,9 @@ public class SingleRecketControllerNew : MonoBehaviour
             rotations.Add(Quaternion.identity);
             accelerations.Add(Vector3.zero);
         }
-        // FrameCount is static, so it is shared by every instance of this controller.
+        // FrameCount is static, so it is shared by every instance of this controller. FixedUpdate
+        // waits until Init has swapped in the new lists.
+        hasInit = false;
         FrameCount = rotations.Count;
         StartCoroutine(RacketAnimStart(rotations, accelerations));
     }

@@ -26,7 +26,7 @@ public class TankTranslator : MonoBehaviour
         // Trails get the same offset as the tank, and only when the tank really moved this frame.
         if (translateAmount != Vector3.zero)
         {
-            transform.Translate(translateAmount);
+            transform.Translate(translateAmount, Space.World);
             if (TrailTranslationEnabled)
             {
                 TrailRenderer_Base[] trails = GetComponentsInChildren<TrailRenderer_Base>();

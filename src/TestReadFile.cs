@@ -36,6 +36,7 @@ public class TestReadFile : MonoBehaviour
             Messenger.Broadcast<string>("ReadTrailError",www.error);
             Debug.LogError(www.error);
         }
+        www.Dispose();
     }
     #endregion
 }

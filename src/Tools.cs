@@ -28,9 +28,8 @@ public class Tools : MonoBehaviour
         string StrValue = "";
         if (HexValue.Length % 2 != 0)//Hex数组是以16进制两位一对形式存在，所以位数必须是偶数位，否则补齐
         {
-            // An odd-length input is padded with a space, so the last pair has a space as its
-            // second character.
-            HexValue = HexValue + " ";
+            // An odd-length input is padded with a 0, so the last digit d reads as the pair d0.
+            HexValue = HexValue + "0";
         }
         while (HexValue.Length > 0)
         {
@@ -172,7 +171,7 @@ public class Tools : MonoBehaviour
     {
         // The return value is the angle between the vector and the plane in degrees: 90° minus the
         // angle to the normal, taken as an absolute value.
-        float dot = Vector3.Dot(vector.normalized, normal.normalized);
+        float dot = Mathf.Clamp(Vector3.Dot(vector.normalized, normal.normalized), -1f, 1f);
         float angle = (float)System.Math.Acos(dot);
         return Mathf.Abs((90 * Mathf.Deg2Rad - angle) / Mathf.PI * 180);
     }

@@ -42,6 +42,10 @@ public class OtherTests
         Assert.Equal(2, grid.childCount);
         Assert.Equal("trail_b", grid.GetChild(1).GetComponent<TrailBtn>().Icon.mainTexture.name);
         Near(new Vector3(200, 0, 0), grid.GetChild(1).localPosition);
+        // A second fill lays the new items out in the same slots.
+        host.Run("send TrailSelecter Init frames 1");
+        Assert.Equal(2, grid.childCount);
+        Near(new Vector3(200, 0, 0), grid.GetChild(1).localPosition);
         grid.GetChild(1).gameObject.SendMessage("OnClick");
         Assert.Equal("trail_b", Get<XWeaponTrail>("Weapon").MyMaterial.mainTexture.name);
         host.Run("send TrailBtn(Clone) OnClick");
@@ -137,6 +141,11 @@ public class OtherTests
         Near(new Vector3(-0.1f, 0, 0), Host.Find("SpeedText").transform.position);
         DrawAt(90);
         Near(new Vector3(0.15f, 0, 0), Host.Find("AngleText").transform.position);
+        // Below 2 degrees the arc keeps two points and the label sits at the second.
+        DrawAt(1);
+        Near(Arc(1) + new Vector3(0.15f, 0, 0), Host.Find("AngleText").transform.position);
+        DrawAt(-1);
+        Near(Arc(-1) + new Vector3(0.15f, 0.1f, 0), Host.Find("AngleText").transform.position);
         Assert.Empty(Debug.Errors);
     }
 
@@ -264,6 +273,9 @@ public class OtherTests
         // A wins over D on the same frame; a held key moves once.
         host.Run("key A down key D down frames 3");
         Near(new Vector3(2, 0, 20.7f), Host.Find("Tank").transform.position);
+        // Turned a quarter about y, the tank's right is world -z: A steps that way as it rolls along +x.
+        host.Run("key A up key D up set Tank localEulerAngles 0,90,0 key A down frames 1");
+        Near(new Vector3(2.1f, 0, 18.7f), Host.Find("Tank").transform.position);
     }
 
     [Fact]

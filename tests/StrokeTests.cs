@@ -122,7 +122,7 @@ public class StrokeTests : IDisposable
         Assert.Equal(100, table.Count);
         Near(18f / 35, table[24]);
         Near(1f, table[99]);
-        Assert.Equal(table[24], ActionController.GetRealTimeProgress(24, 7, 0));
+        Assert.Equal(table[24], ActionController.GetRealTimeProgress(25, 7, 0));
         Assert.Equal(1f, ActionController.GetRealTimeProgress(100, 7, 0));
         File.Delete(file);
         Assert.Equal(1f, ActionController.GetRealTimeProgress(24, 7, 0));
@@ -131,16 +131,16 @@ public class StrokeTests : IDisposable
     [Fact]
     public void Job21_PartPlayStepsAlongPath()
     {
-        // Entry n is (n+1)%: 21% of the path is at 34·√0.21 + 1 = 16.58 samples, 61% at 27.55, so the
-        // part runs from 0.3 + 0.1658 to 0.3 + 0.2755 of the clip.
+        // Entry n is (n+1)%: 20% of the path is at 34·√0.2 + 1 = 16.21 samples, 60% at 27.34, so the
+        // part runs from 0.3 + 0.1621 to 0.3 + 0.2734 of the clip.
         Host host = Run("broadcast PlayAnim 7 0 frames 70 broadcast PartPlay 20 60 frames 1");
-        Near(0.4658f, State("Player").normalizedTime);
-        Near(0.4658f, Get<UISlider>("Slider").value);
+        Near(0.4621f, State("Player").normalizedTime);
+        Near(0.4621f, Get<UISlider>("Slider").value);
         // 0.1 s wait (frame 75), then 0.01 per fixed step (frames 76..80).
         host.Run("frames 9");
-        Near(0.5158f, State("Player").normalizedTime);
+        Near(0.5121f, State("Player").normalizedTime);
         host.Run("frames 20");
-        Near(0.5755f, State("Player").normalizedTime);
+        Near(0.5734f, State("Player").normalizedTime);
         Assert.Equal("Play", Sprite());
         Assert.True(Get<XWeaponTrail>("RacketHead").Active);
         Assert.Empty(Debug.Errors);
@@ -151,15 +151,15 @@ public class StrokeTests : IDisposable
     {
         Host host = Run("broadcast PlayAnim 7 0 frames 70 broadcast DrawKeyPoint 50 0 frames 4 "
             + "broadcast DrawKeyPoint 50 0 frames 4 broadcast DrawKeyPoint 80 1 frames 4 broadcast DrawKeyPoint 50 2 frames 4");
-        // Data player: 51% of the path → 25.28 samples → u = 0.7223 (93.9°); 81% → 31.6 → u = 0.9029.
+        // Data player: 50% of the path → 25.04 samples → u = 0.7155 (92.1°); 80% → 31.41 → u = 0.8974.
         SpecialPoint[] data = Host.Find("DataPlayer").GetComponentsInChildren<SpecialPoint>();
         Assert.Equal(2, data.Length);
         Assert.Equal("击球点", data[0].Text3D.text);
         Assert.Equal(Color.red, data[0].BallRender.material.color);
-        Near(new Vector3(0.0682f, 2.4977f, 0), data[0].transform.position);
+        Near(new Vector3(0.0374f, 2.4993f, 0), data[0].transform.position);
         Assert.Equal("最大速度点", data[1].Text2D.text);
         Assert.Equal(Color.blue, data[1].BallRender.material.color);
-        Near(new Vector3(0.8361f, 2.0486f, 0), data[1].transform.position);
+        Near(new Vector3(0.8189f, 2.074f, 0), data[1].transform.position);
         // Demo player (at x = 2), its stroke 7/0 taken linearly: 50% → u = 0.5.
         SpecialPoint demo = Host.Find("DemoPlayer").GetComponentInChildren<SpecialPoint>();
         Assert.Equal("击球点", demo.Text3D.text);
@@ -247,11 +247,11 @@ public class StrokeTests : IDisposable
             + "broadcast DrawKeyPoint -1 0 broadcast DrawKeyPoint 50 4 frames 10");
         Near(0.65f, State("Player").normalizedTime);
         Assert.Equal(0, Count("KeyBall(Clone)"));
-        // Reversed: starts at 61% (0.5755), and its first step is past the end, so it stops at 21% (0.4658).
+        // Reversed: starts at 60% (0.5734), and its first step is past the end, so it stops at 20% (0.4621).
         host.Run("broadcast PartPlay 60 20 frames 1");
-        Near(0.5755f, State("Player").normalizedTime);
+        Near(0.5734f, State("Player").normalizedTime);
         host.Run("frames 10");
-        Near(0.4658f, State("Player").normalizedTime);
+        Near(0.4621f, State("Player").normalizedTime);
         Assert.Equal("Play", Sprite());
     }
 }

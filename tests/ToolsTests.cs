@@ -19,10 +19,10 @@ public class ToolsTests
     [Fact]
     public void HexInputsOfOddLength()
     {
-        // HexStringToString drops a trailing odd digit; ConvertHexToString pads it with a space, which
-        // does not parse; HexToByte reads past the end.
+        // HexStringToString drops a trailing odd digit; ConvertHexToString pads it with a 0 (0x40 is
+        // '@'); HexToByte reads past the end.
         Assert.Equal("A", Tools.HexStringToString("414"));
-        Assert.ThrowsAny<System.FormatException>(() => Tools.ConvertHexToString("414"));
+        Assert.Equal("A@", Tools.ConvertHexToString("414"));
         Assert.ThrowsAny<System.ArgumentOutOfRangeException>(() => Tools.HexToByte("414"));
         Assert.Equal("", Tools.byteToHexStr(null));
     }

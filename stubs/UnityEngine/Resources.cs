@@ -59,10 +59,10 @@ namespace UnityEngine
     }
 
     // Only file:// urls; the file is read at once, so it is done before the first yield.
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, System.IDisposable
     {
         private readonly string path;
-        private readonly byte[] bytes;
+        private byte[] bytes;
 
         public WWW(string url)
         {
@@ -98,6 +98,12 @@ namespace UnityEngine
         public override bool keepWaiting
         {
             get { return !isDone; }
+        }
+
+        // Drops the downloaded bytes; a texture already taken keeps its own.
+        public void Dispose()
+        {
+            bytes = null;
         }
     }
 }
