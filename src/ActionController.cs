@@ -389,7 +389,7 @@ public class ActionController : MonoBehaviour
        
         // _type must be 3 to 8 and _offset must lie within its row, or this index throws before
         // the switch runs.
-        string curAnimName = AniamtionNameArr[_type-3][_offset];
+        string curAnimName = AniamtionNameArr[_type-TypeStartPos][_offset];
        
 		
 			switch (_type)

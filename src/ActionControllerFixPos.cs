@@ -41,8 +41,8 @@ public class ActionControllerFixPos : MonoBehaviour {
 	public void PlayAnim(int _type, int _offset) {
 		nowType = _type;
 		nowOffset = _offset;
-		// _type is offset by 3 into AniamtionNameArr, so callers must pass values of 3 or more.
-		string animClip = ActionController.AniamtionNameArr [_type - 3] [_offset];
+		// _type is offset by TypeStartPos into AniamtionNameArr, so callers must pass values of 3 or more.
+		string animClip = ActionController.AniamtionNameArr [_type - ActionController.TypeStartPos] [_offset];
 		gamePause (false);
 		PlayerAnimator.Play (animClip, -1, 0);
 		nowAnimationName = animClip;
