@@ -135,7 +135,7 @@ public class ActionController : MonoBehaviour
         }
         for (int k = 1; k <= 100; k++)
         {
-            float progress = (float)(k) * 0.01f;
+            float progress = k * 0.01f;
             float pathProgress = 0f;
             // 动作的0~100%中每1%的路径长度
             float pathLen = total_distance * progress;
@@ -161,7 +161,7 @@ public class ActionController : MonoBehaviour
                     }
                     else
                     {
-                        pathProgress = ((float)(i) + (pathLen - frontPathLen) / progressDisArray[i])/ progressDisArray.Count;
+                        pathProgress = (i + (pathLen - frontPathLen) / progressDisArray[i])/ progressDisArray.Count;
                     }
                     break;
                 }
@@ -299,7 +299,7 @@ public class ActionController : MonoBehaviour
         {
             if (!pausing)
             {
-                PlayerAnimator.speed = (float)AnimationNormalSpeed * 0.5f;
+                PlayerAnimator.speed = AnimationNormalSpeed * 0.5f;
             }
         }
         else
@@ -344,7 +344,7 @@ public class ActionController : MonoBehaviour
 		{
             // 慢速播放
             if(slowing){
-                PlayerAnimator.speed = (float)AnimationNormalSpeed * 0.5f;
+                PlayerAnimator.speed = AnimationNormalSpeed * 0.5f;
             }else{
                 PlayerAnimator.speed = AnimationNormalSpeed;
             }
@@ -559,7 +559,7 @@ public class ActionController : MonoBehaviour
     /// </summary>
     public void SetPlayPos(int progress100)
     {
-        float per = ((float)progress100) * 0.01f;
+        float per = progress100 * 0.01f;
         if (per > 1 || per < 0)
         {
             return;
@@ -609,8 +609,8 @@ public class ActionController : MonoBehaviour
 
     IEnumerator partPlay()
     {
-        float _start = ((float)partStart)*0.01f;
-        float _end = ((float)partEnd)*0.01f ;
+        float _start = partStart*0.01f;
+        float _end = partEnd*0.01f ;
 
         // These replace the linear values, so the part is chosen by distance along the recorded
         // path.

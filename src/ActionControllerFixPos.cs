@@ -34,7 +34,7 @@ public class ActionControllerFixPos : MonoBehaviour {
 		if (_pause) {
 			PlayerAnimator.speed = 0;
 		} else {
-			PlayerAnimator.speed = (float)ActionController.AnimationNormalSpeed;
+			PlayerAnimator.speed = ActionController.AnimationNormalSpeed;
 		}
 	}
 

@@ -214,7 +214,7 @@ public class RecketController : MonoBehaviour
 	/// FrameCount 100 and nowIndex 50 give 0.5, and lerp_value 0.5 adds 0.005.
 	/// </summary>
 	private float getNowProgress(float lerp_value){
-		float framePerTime = (float)nowIndex / (float)FrameCount;
+		float framePerTime = (float)nowIndex / FrameCount;
 		if(lerp_value == 0){
 			return framePerTime;
 		}

@@ -90,7 +90,7 @@ public class ScrollListSingleItemPage : MonoBehaviour
         }
         if (tran == null)
         {
-            tran = Instantiate(PageItem) as Transform;
+            tran = Instantiate(PageItem);
             tran.parent = GridObj.transform;
             tran.localScale = Vector3.one;
             tran.localPosition = Vector3.zero;

@@ -321,7 +321,7 @@ public class SingleRecketController : MonoBehaviour
     {
         // Progress counts the sample being shown as already played; nowIndex has already moved past
         // it. With 100 samples, sample 0 reports 0.01 and sample 99 reports 1.0.
-        float frameTime = ((float)nowIndex) / FrameCount;
+        float frameTime = (float)nowIndex / FrameCount;
         if(lerp_value == 0)
         {
             return frameTime;

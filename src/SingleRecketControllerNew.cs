@@ -282,7 +282,7 @@ public class SingleRecketControllerNew : MonoBehaviour
     {
         // Progress counts the frame just played; nowIndex has already moved past it. With 100
         // frames, frame 49 gives 0.5.
-        float nowProgress = (float)nowIndex / (float)FrameCount;
+        float nowProgress = (float)nowIndex / FrameCount;
         if (lerp_value == 0)
             return nowProgress;
         else
