@@ -280,8 +280,6 @@ public class ActionController : MonoBehaviour
             this.TrailFixed(false);
         }
         gamePause(true, false);
-        
-        float len = PlayerAnimator.GetCurrentAnimatorStateInfo(0).length;
 
         PlayerAnimator.Play(nowAnimationName, -1, _value);
 
@@ -450,8 +448,7 @@ public class ActionController : MonoBehaviour
         // normalizedTime keeps counting across loops; % 1 keeps the fraction, so 2.25 becomes
         // 0.25.
         float _normal = PlayerAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime;
-        float _new = _normal % 1;
-        return  _new;
+        return _normal % 1;
 	}
 
 	//若是暂停，修正一下残影的挂点

@@ -68,13 +68,12 @@ public class ActionControllerFixPos : MonoBehaviour {
 	}
 
 	void DrawPoint(int point_type) {
-		bool true_value = true;
-		Debug.Log (point_type+ "  "+ hasDrawPoint.Count +"  "+ (point_type > hasDrawPoint.Count)+ "   "+ (hasDrawPoint [point_type] == true_value));
+		Debug.Log (point_type+ "  "+ hasDrawPoint.Count +"  "+ (point_type > hasDrawPoint.Count)+ "   "+ hasDrawPoint [point_type]);
 		// Each point type is drawn at most once until ClearDrawThings resets its flag.
-		if (point_type > hasDrawPoint.Count || hasDrawPoint [point_type] == true_value) {
+		if (point_type > hasDrawPoint.Count || hasDrawPoint [point_type]) {
 			return;
 		}
-		hasDrawPoint [point_type] = true_value;
+		hasDrawPoint [point_type] = true;
 		GameObject point = Instantiate (PointTrans).gameObject;
 		point.transform.position = PacketPosObj.transform.position;
 		drawPoints.Add (point);

@@ -361,7 +361,6 @@ public class RecketController : MonoBehaviour
 			Vector3 v123 = Vector3.Cross(v12, v13);
 			
 			//摄像机情况下第一次求法线角度
-			var beforeRotation = DemoMoveObj.transform.rotation.y;
 			DemoMoveObj.transform.rotation.SetLookRotation(v123);
 			Quaternion q = Quaternion.LookRotation(v123);
 			

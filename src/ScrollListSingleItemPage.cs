@@ -24,7 +24,6 @@ public class ScrollListSingleItemPage : MonoBehaviour
     {
         ClearAllTransform();
         int pageLength = page_info.Count;
-        int transCount = 0;
         Transform tran = null;
         //章节信息
         for (int i = 0; i < pageLength; i++)
@@ -33,7 +32,6 @@ public class ScrollListSingleItemPage : MonoBehaviour
             // Each item receives its data through SendMessage("Init"), so the item prefab needs an
             // Init method that takes T.
             tran.SendMessage("Init", page_info[i]);
-            transCount++;
         }
         StartCoroutine(RefreshScrollView());
     }

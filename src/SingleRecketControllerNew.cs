@@ -480,7 +480,6 @@ public class SingleRecketControllerNew : MonoBehaviour
             Vector3 ab = b - a;
             Vector3 ac = c - a;
             Vector3 normal = Vector3.Cross(ab, ac);
-            float origin_y = DemoMoveObj.transform.rotation.y;
             DemoMoveObj.transform.rotation.SetLookRotation(normal);
             Quaternion q = Quaternion.LookRotation(normal);
             DemoMoveObj.transform.rotation = q;

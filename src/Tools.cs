@@ -19,8 +19,7 @@ public class Tools : MonoBehaviour
             str = hs.Substring(i * 2, 2);
             buffer[i] = System.Convert.ToByte(str, 16);
         }
-        string result = encoding.GetString(buffer);
-        return result;
+        return encoding.GetString(buffer);
     }
 
     public static string ConvertHexToString(string HexValue)
@@ -94,8 +93,7 @@ public class Tools : MonoBehaviour
     {
         NormalizeQuaternion(ref rotation);
 
-        Matrix4x4 m;
-        m = new Matrix4x4();
+        Matrix4x4 m = new Matrix4x4();
         m.SetTRS(new Vector3(0, 0, 0), rotation, new Vector3(1, 1, 1));
         var line1 = m.GetColumn(0);
         var line2 = m.GetColumn(1);
@@ -154,11 +152,10 @@ public class Tools : MonoBehaviour
     /// <returns></returns>
     public static VectorLine DrawLine(List<Vector3> splinePoints, bool virtual_line, Material _material, int segments, Color _color)
     {
-        VectorLine arrowLine;
         // With no material the width is 1, otherwise 5. SetWidth then overrides it to 2 in both
         // cases.
         float width = _material == null ? 1 : 5;
-        arrowLine = new VectorLine("Spline", new Vector3[segments + 1], _material, width, LineType.Continuous, Joins.Fill);
+        VectorLine arrowLine = new VectorLine("Spline", new Vector3[segments + 1], _material, width, LineType.Continuous, Joins.Fill);
         arrowLine.MakeSpline(splinePoints.ToArray(), segments, false);//绘制
         arrowLine.SetWidth(2);
         arrowLine.SetColor(_color);
