@@ -417,8 +417,8 @@ public class SingleRecketController : MonoBehaviour
             float gy = datalist[i].ToFloat("gy");
             // The displayed speed comes from the x/y rotation rate only, scaled by 0.0495. For
             // example gx=3, gy=4 gives 0.0495*5 = 0.2475.
-            float gyz = 0.0495f * Mathf.Sqrt(gx * gx + gy * gy);
-            Speeds.Add(gyz);
+            float speed = 0.0495f * Mathf.Sqrt(gx * gx + gy * gy);
+            Speeds.Add(speed);
 
             // The incoming w,x,y,z order (q1..q4) is reordered into Unity's x,y,z,w constructor.
             // Acceleration swaps y and z to match Unity's Y-up axes.
@@ -830,10 +830,10 @@ public class SingleRecketController : MonoBehaviour
         Vector3 ap4;
         Vector3 ap6;
         Vector3 BallPos = AllMoveEndPoints[_index];
-        // point10pos is straight below the ball at y = -2. The angle shown is between that
+        // belowBallPos is straight below the ball at y = -2. The angle shown is between that
         // vertical and the curve offset, and it is sent as an integer ×100, so 45.5° becomes 4550.
-        Vector3 point10pos = new Vector3(BallPos.x,-2, BallPos.z);
-        ap5 = point10pos - BallPos;
+        Vector3 belowBallPos = new Vector3(BallPos.x,-2, BallPos.z);
+        ap5 = belowBallPos - BallPos;
         ap4 = atp - BallPos;
         
         ap6 = BallPos + ap5 * p_distance;
@@ -843,15 +843,15 @@ public class SingleRecketController : MonoBehaviour
         Vector3 v0 = ap5 + (ap5-BallPos).normalized* p_distance *2;
         ap5 = ap5 + (ap5 - BallPos).normalized* p_distance;                
         Vector3[] showLinePoints = new Vector3[3] { atp, ap5, ap6 };
-        Vector3[] showVerLinePoints = new Vector3[2] { BallPos, point10pos };
+        Vector3[] showVerLinePoints = new Vector3[2] { BallPos, belowBallPos };
         //计算角度
-        float angel = Vector3.Angle(point10pos - BallPos, ap4);
-        GameObject t10ft = Instantiate(AngelTextTrans).gameObject;
-        t10ft.transform.position = v0;
-        t10ft.transform.parent = transform;
-        HeightPointAngleText.Add(t10ft);
+        float angel = Vector3.Angle(belowBallPos - BallPos, ap4);
+        GameObject angelText = Instantiate(AngelTextTrans).gameObject;
+        angelText.transform.position = v0;
+        angelText.transform.parent = transform;
+        HeightPointAngleText.Add(angelText);
         int angel_int = (int)(angel * 100);
-        t10ft.SendMessage("Init", angel_int);
+        angelText.SendMessage("Init", angel_int);
         HeightPointAngelLine.Add(Tools.DrawLine(new List<Vector3>(showLinePoints),false,null,30,Color.green));
         HeightPointVerticalLine.Add(Tools.DrawLine(new List<Vector3>(showVerLinePoints),false,null,5,Color.green));
                
@@ -861,10 +861,10 @@ public class SingleRecketController : MonoBehaviour
 
     void SetSplineParent()
     {
-        GameObject Vectorcanvas = GameObject.Find("VectorCanvas3D");
-        if (Vectorcanvas != null)
+        GameObject vectorCanvas = GameObject.Find("VectorCanvas3D");
+        if (vectorCanvas != null)
         {
-            Vectorcanvas.transform.SetParent(transform);
+            vectorCanvas.transform.SetParent(transform);
         }
     }
 }
