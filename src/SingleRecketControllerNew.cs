@@ -3,10 +3,6 @@ using UnityEngine;
 using System.Collections;
 using Vectrosity;
 using Xft;
-using Time = UnityEngine.Time;
-using Vector3 = UnityEngine.Vector3;
-using Quaternion = UnityEngine.Quaternion;
-using Math = System.Math;
 
 public class SingleRecketControllerNew : MonoBehaviour
 {
